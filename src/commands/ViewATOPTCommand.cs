@@ -1,0 +1,26 @@
+using System;
+using DormeMex.Strings;
+using PMAdapterInterface.environment;
+
+namespace DormeMex.commands
+{
+    sealed class ViewATOPTCommand : UIBaseCommand
+    {
+        public ViewATOPTCommand(UICommandContext _context) :
+            base(UICommandID.ViewATOPT, _context) 
+        { 
+            m_enabled = false; 
+        }
+
+        public override Boolean Enabled
+        {
+            // Enabled only while the current mode is optimization, regardless of m_enabled.
+            get { return m_environment.CurrentMode == Mode.OPTIMIZATION; }
+        }
+
+        public override void Do()
+        {
+            UIEnvironment.ATOPTWindow.Show();
+        }
+    }
+}
