@@ -46,6 +46,7 @@ namespace DormeMex
 			// Dock is Fill, so layout replaces this Location and Size.
 			this.DockPanel.Location = new Point(12, 24);
 			this.DockPanel.Name = "DockPanel";
+			this.DockPanel.Theme = new DockPanelTheme.PlainTheme();
 			this.DockPanel.Size = new Size(272, 238);
 			this.DockPanel.TabIndex = 1;
 			// 

@@ -378,6 +378,7 @@ namespace DormeMex
             this.panel1.DockRightPortion = 0.75D;
             this.panel1.DockTopPortion = 0.15D;
             this.panel1.Name = "panel1";
+            this.panel1.Theme = new DockPanelTheme.PlainTheme();
             // 
             // toolBar
             // 

@@ -707,7 +707,7 @@ namespace DormeMex
         {
             try
             {
-                environment = new PortfolioCommon.Environment(this);
+                environment = new DormeMex.Environment(this);
                 wsp = (_createType == WspCreateType.New) ?
                     new Workspace(environment, this) :
                     new Workspace(environment, this, path);
@@ -843,6 +843,7 @@ namespace DormeMex
             portfolioMenu.RegisterItem(FinishToolStripMenuItem, UICommandID.FinishRT, rtModes);
             portfolioMenu.RegisterItem(copyToolStripMenuItem, UICommandID.CopyByHotkey);
             portfolioMenu.RegisterConditionalCommandItem(pasteToolStripMenuItem, UICommandID.PasteByHotkey);
+            portfolioMenu.RegisterItem(removeSymbolToolStripMenuItem, UICommandID.DeleteByHotkey);
             portfolioMenu.RegisterConditionalCommandItem(selectAllStToolStripMenuItem, UICommandID.GridSelectAllStrategySymbols);
             portfolioMenu.RegisterConditionalCommandItem(goToFirstStrategyRowToolStripMenuItem, UICommandID.GoToFirstStrategyRow);
             portfolioMenu.RegisterConditionalCommandItem(goToLastStrategyRowToolStripMenuItem, UICommandID.GoToEndStrategyRow);

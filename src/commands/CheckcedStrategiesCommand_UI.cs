@@ -15,7 +15,7 @@ namespace DormeMex.commands
         /// strategy.
         /// </summary>
         public CheckcedStrategiesCommand_UI(UICommandContext _context, Boolean isCheck) :
-            base(isCheck ? UICommandID.CheckAllStrategies : UICommandID.UnCheckAllStrategies, _context)
+            base(isCheck ? UICommandID.CheckAllStrategies : UICommandID.UncheckAllStrategies, _context)
         {
             m_enabled = true;
             portfolioManager = _context.PortfolioManager;         

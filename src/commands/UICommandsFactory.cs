@@ -107,6 +107,7 @@ namespace DormeMex.commands
             new CopyByHotkeyCommand(context);
             // Команда вставки по хоткеям
             new PasteByHotkeyCommand(context);
+            new DeleteByHotkeyCommand(context);
             #endregion
 
             #region Работа с деревом стратегий

@@ -13,7 +13,7 @@ namespace DormeMex.views
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling",
         Justification = "Aggregate class with logic of working with context menu") ]
-    class ContextMenuItemUpdatable<TMenu> where TMenu : menus.ContextMenuBase, menus.IMenuAction
+    class ContextMenuItemUpdatable<TMenu> where TMenu : menus.ContextMenuBase, IMenuAction
     {
         protected readonly TMenu menu;
         private readonly IEnvironment environment;

@@ -164,6 +164,7 @@ namespace DormeMex.views
       ((GoToEndStrategyRowCommand) mainController.Commands.GetCommand(UICommandID.GoToEndStrategyRow)).GridView = this;
       ((CopyByHotkeyCommand) mainController.Commands.GetCommand(UICommandID.CopyByHotkey)).GridView = this;
       ((PasteByHotkeyCommand) mainController.Commands.GetCommand(UICommandID.PasteByHotkey)).GridView = this;
+      ((DeleteByHotkeyCommand) mainController.Commands.GetCommand(UICommandID.DeleteByHotkey)).GridView = this;
       grid.Commands = mainController.Commands;
     }
 

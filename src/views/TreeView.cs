@@ -126,7 +126,7 @@ namespace DormeMex.views
     {
       // Only strategy nodes can be renamed in place; the editor is cancelled for every other node
       // type.
-      if (((PortfolioNode)tree.CurrentNode.Tag).ModelNodeType != PortfolioNodeType.Strategy)
+      if (((PortfolioNode)tree.CurrentNode.Tag).ModelNodeType != PortfolioNode.ModelType.Strategy)
         e.Cancel = true;
     }
 

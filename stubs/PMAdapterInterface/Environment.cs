@@ -86,6 +86,8 @@ namespace PMAdapterInterface.environment
     void SelectStrategyWithSymbols(IList<int> strategies);
     void SelectStrategySymbols(int strategy);
     void SelectColumn(int column);
+    /// <summary>Selects signals (a signal node of the tree); the engine's signal commands act on them.</summary>
+    void SelectSignals(IList<SignalPosition> signals);
   }
 
   public interface IEventsGenerator
@@ -118,5 +120,7 @@ namespace PMAdapterInterface.environment
     IList<GridRangeOwned> CurrentSymbols { get; }
     /// <summary>Strategies whose whole symbol list is selected.</summary>
     IList<int> CurrentSymbolList { get; }
+    /// <summary>The selected signals.</summary>
+    IList<SignalPosition> CurrentSignals { get; }
   }
 }

@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using DormeMex;
+
+namespace AlviZo.Tests
+{
+    /// <summary>
+    /// Runs a test's body the way the program runs: on an STA thread with WinForms' message
+    /// pumping, and builds the main window behind the licence check.
+    /// </summary>
+    static class Ui
+    {
+        public static void Run(Action body)
+        {
+            Exception failure = null;
+            var thread = new Thread(() =>
+            {
+                try { body(); }
+                catch (Exception e) { failure = e; }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            if (!thread.Join(TimeSpan.FromMinutes(2)))
+                throw new TimeoutException("The test's window did not return (a dialog left open?)");
+            if (failure != null)
+                throw new Exception(failure.Message, failure);
+        }
+
+        /// <summary>
+        /// The main window with a new, empty workspace, as MainForm_Shown builds it.
+        /// </summary>
+        public static MainForm NewMainForm()
+        {
+            var form = new MainForm();
+            form.CreateWorkspaceImpl(WspCreateType.New, null);
+            Pump();
+            return form;
+        }
+
+        public static void Pump()
+        {
+            for (int i = 0; i < 5; i++)
+                Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Runs action; the first modal window it opens is handed to answer, which must close it.
+        /// Returns the window's text.
+        /// </summary>
+        public static string Answer(Action action, Action<Form> answer)
+        {
+            var before = Application.OpenForms.Cast<Form>().ToList();
+            string seen = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !before.Contains(f) && f.Visible);
+                if (dialog == null) return;
+                timer.Stop();
+                seen = dialog.Text + "|" + string.Join("|", dialog.Controls.Cast<Control>().Select(c => c.Text));
+                answer(dialog);
+            };
+            timer.Start();
+            action();
+            timer.Stop();
+            return seen;
+        }
+    }
+}
