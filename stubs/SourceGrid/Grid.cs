@@ -231,7 +231,9 @@ namespace SourceGrid
       hOn = hNeed;
       var view = ViewSize;
 
-      // Rows that fit at the bottom; the last scroll position shows the last row at the bottom.
+      // LargeChange: the rows that fit below the fixed ones, counted from the last. Maximum is the
+      // number of scrolling rows, so the last reachable Value (Maximum - LargeChange + 1) leaves a
+      // row's room under the last row.
       int fit = 0, y = fixedHeight;
       for (var r = RowsCount - 1; r >= FixedCount && y + Rows[r].Height <= view.Height; r--, fit++)
         y += Rows[r].Height;
@@ -256,10 +258,15 @@ namespace SourceGrid
       Invalidate();
     }
 
+    /// <summary>Keeps the open editor over its cell; an edit whose row is gone is cancelled.</summary>
     void PlaceEditor()
     {
-      if (Editor != null && IsValid(EditPosition))
+      if (Editor == null)
+        return;
+      if (IsValid(EditPosition))
         editorControl.Bounds = GetCellRectangle(EditPosition);
+      else
+        EndEdit(true);
     }
 
     internal void ScrollIntoView(Position p)

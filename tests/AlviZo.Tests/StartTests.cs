@@ -18,7 +18,7 @@ namespace AlviZo.Tests
                 Assert.Equal(1, form.PortfolioManager.Strategies.Count);
                 form.MainController.Commands.GetCommand(UICommandID.AddStrategy).Do();
                 Assert.Equal("Strategy 2", form.PortfolioManager.Strategies[1].Name);
-                form.Dispose();
+                Ui.Close(form);
             });
         }
     }

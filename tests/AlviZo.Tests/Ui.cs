@@ -39,6 +39,15 @@ namespace AlviZo.Tests
             return form;
         }
 
+        /// <summary>
+        /// Tears the workspace down as closing the window does, releasing the data server.
+        /// </summary>
+        public static void Close(MainForm form)
+        {
+            form.CloseWorkspace();
+            form.Dispose();
+        }
+
         public static void Pump()
         {
             for (int i = 0; i < 5; i++)
