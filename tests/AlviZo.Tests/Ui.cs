@@ -4,6 +4,9 @@ using System.Threading;
 using System.Windows.Forms;
 using DormeMex;
 
+// The windows of all tests share one display and one registry: the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace AlviZo.Tests
 {
     /// <summary>
@@ -12,6 +15,9 @@ namespace AlviZo.Tests
     /// </summary>
     static class Ui
     {
+        [ThreadStatic] static System.Collections.Generic.List<MainForm> openForms;
+        static System.Collections.Generic.List<MainForm> forms { get { return openForms ?? (openForms = new System.Collections.Generic.List<MainForm>()); } }
+
         public static void Run(Action body)
         {
             Exception failure = null;
@@ -19,6 +25,14 @@ namespace AlviZo.Tests
             {
                 try { body(); }
                 catch (Exception e) { failure = e; }
+                finally
+                {
+                    // Tears the workspaces down as closing the window does, which releases the
+                    // data server before Xvfb goes away.
+                    foreach (var form in forms.Where(f => !f.IsDisposed))
+                        Close(form);
+                    forms.Clear();
+                }
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
@@ -33,9 +47,19 @@ namespace AlviZo.Tests
         /// </summary>
         public static MainForm NewMainForm()
         {
-            var form = new MainForm();
+            var form = NewEmptyMainForm();
             form.CreateWorkspaceImpl(WspCreateType.New, null);
             Pump();
+            return form;
+        }
+
+        /// <summary>
+        /// The main window before any workspace, as its constructor leaves it.
+        /// </summary>
+        public static MainForm NewEmptyMainForm()
+        {
+            var form = new MainForm();
+            forms.Add(form);
             return form;
         }
 
