@@ -104,6 +104,8 @@ namespace DormeMex
         {
             try
             {
+                // The data range window keeps its edits until a run or a save asks for them.
+                mainForm.DataRangeWindow.SaveData();
                 using (FileStream stream = File.Create(_path))
                     new BinaryFormatter().Serialize(stream, mainForm.MakeWSPData());
                 return true;

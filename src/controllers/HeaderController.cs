@@ -25,7 +25,8 @@ namespace DormeMex.controllers
 			// A drag on the header's edge resizes a column and selects nothing.
 			if (Resizable.ResizeWidth.IsWidthResizing)
 				return;
-			gridView.SelectStrategyByFirstRow(sender.Position.Row);
+			// The header sits one row above the strategy's first row.
+			gridView.SelectStrategyByFirstRow(sender.Position.Row + 1);
 		}
 	}
 }

@@ -87,10 +87,11 @@ namespace PMAdapterInterface
   /// <summary>What is known about the symbol in a cell.</summary>
   public struct SymbolAttributes
   {
-    public SymbolAttributes(bool valid, bool incompatibleDataRange, bool tradeable)
+    /// <summary>All true is a plain, valid symbol (the grid restores that look with it).</summary>
+    public SymbolAttributes(bool valid, bool tradeable, bool dataRangeCompatible)
     {
       Valid = valid;
-      IncompatibleDataRange = incompatibleDataRange;
+      IncompatibleDataRange = !dataRangeCompatible;
       Tradeable = tradeable;
     }
 

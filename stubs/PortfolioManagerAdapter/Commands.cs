@@ -117,7 +117,7 @@ namespace PortfolioManagerAdapter
       {
         // Strategies
         case "AddStrategy": return New(Editable, d => AddStrategy(d as string));
-        case "RemoveStrategy": return New(() => Editable() && pm.List.Count > 1 && Target() >= 0, d => RemoveStrategy(Target()));
+        case "RemoveStrategy": return New(() => Editable() && pm.List.Count > 1 && Target() >= 0, d => { if (Dialogs.Confirm("Delete Strategy", "Do you really want to delete the strategy \"" + pm.List[Target()].Name + "\"?")) RemoveStrategy(Target()); });
         case "MoveStrategyUp": return New(() => Editable() && Target() > 0, d => MoveStrategy(Target(), -1));
         case "MoveStrategyDown": return New(() => Editable() && Target() >= 0 && Target() < pm.List.Count - 1, d => MoveStrategy(Target(), 1));
         case "CloneStrategy": return New(() => Editable() && Target() >= 0, d => CloneStrategy(Target()));
@@ -147,7 +147,7 @@ namespace PortfolioManagerAdapter
         case "CopySymbolsRow": return New(() => SelectedRows().Count > 0, d => Copy(SelectedRows().Select(sr => pm.List[sr.Item1].Rows[sr.Item2]), null));
         case "CopySignalList": return New(() => Target() >= 0 && pm.List[Target()].SignalList.Count > 0, d => Copy(null, pm.List[Target()].SignalList));
         case "CopySignal": return New(() => SelectedSignals().Count > 0, d => Copy(null, SelectedSignals().Select(p => pm.List[p.StrategyID].SignalList[p.Index])));
-        case "PasteToStrategy": return New(() => Editable() && Target() >= 0 && (copiedRows != null || copiedSignals != null), d => { PasteRows(Target(), -1); PasteSignals(Target()); });
+        case "PasteToStrategy": return New(() => Editable() && Target() >= 0 && (copiedRows != null || copiedSignals != null), d => OverwriteStrategy(Target()));
         case "PasteToSymbolList": return New(() => Editable() && Target() >= 0 && copiedRows != null, d => PasteRows(Target(), -1));
         case "PasteToTradeableSymbol": return New(() => Editable() && Cells().Count > 0 && copiedRows != null, d => PasteRows(Cells()[0].S, Cells()[0].R0));
         case "PasteToSignalList": return New(() => Editable() && Target() >= 0 && copiedSignals != null, d => PasteSignals(Target()));
@@ -591,6 +591,37 @@ namespace PortfolioManagerAdapter
     {
       if (copiedRows != null)
         InsertRows(s, row < 0 ? pm.List[s].Used : row, copiedRows);
+    }
+
+    /// <summary>
+    /// Pasted onto a strategy, the copy takes the place of what the strategy held of its kind: its
+    /// symbol rows, its signals, or both.
+    /// </summary>
+    void OverwriteStrategy(int s)
+    {
+      var strategy = pm.List[s];
+      if (copiedRows != null)
+      {
+        strategy.Rows.Clear();
+        strategy.Rows.AddRange(copiedRows.Select(r => (string[])r.Clone()));
+        strategy.Normalize();
+        pm.GridChanged(s, 0, 0, ChangeType.Added);
+      }
+      if (copiedSignals != null)
+      {
+        var signals = strategy.SignalList;
+        while (signals.Count > copiedSignals.Count)
+          signals.RemoveAt(signals.Count - 1);
+        for (int i = 0; i < copiedSignals.Count; i++)
+        {
+          if (i < signals.Count)
+            signals[i].Set(copiedSignals[i].Item1, copiedSignals[i].Item2);
+          else
+            signals.Append(copiedSignals[i].Item1, copiedSignals[i].Item2);
+        }
+        pm.SignalsChanged(strategy, 0);
+      }
+      Env.DataMediator.SelectStrategyWithSymbols(new[] { s });
     }
 
     void PasteSignals(int s)

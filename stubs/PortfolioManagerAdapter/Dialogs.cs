@@ -1,4 +1,4 @@
-// Stand-in for the portfolio engine's own dialogs: pick from a list, edit a value, show a text.
+// Stand-in for the portfolio engine's own dialogs: pick from a list, edit a value, confirm, show a text.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
@@ -55,6 +55,12 @@ namespace PortfolioManagerAdapter
         form.Controls.Add(Buttons(form));
         return form.ShowDialog() == DialogResult.OK ? text.Text.Trim() : null;
       }
+    }
+
+    /// <summary>Asks a Yes/No question; true for Yes.</summary>
+    internal static bool Confirm(string title, string question)
+    {
+      return MessageBox.Show(question, title, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes;
     }
 
     /// <summary>Shows a text in a window of its own, without waiting for it.</summary>

@@ -302,7 +302,7 @@ namespace PortfolioManagerAdapter
       string symbol = Rows[row][column];
       var known = Catalogue.FindSymbol(symbol);
       bool incompatible = known != null && known.Serves.HasValue && known.Serves.Value != owner.Settings.IntervalType;
-      return new SymbolAttributes(symbol.Length == 0 || known != null, incompatible, column == 0);
+      return new SymbolAttributes(symbol.Length == 0 || known != null, column == 0, !incompatible);
     }
 
     internal static string[] EmptyRow()

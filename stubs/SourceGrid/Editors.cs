@@ -61,6 +61,22 @@ namespace SourceGrid.Cells.Editors
       Control.Focus();
     }
 
+    /// <summary>The cell being edited was replaced by cell (see Grid's indexer).</summary>
+    internal void Replaced(Cell cell)
+    {
+      if (cell != null && cell.Editor != null)
+      {
+        EditValue = cell.Value;
+        return;
+      }
+      var grid = context.Grid;
+      context = null;
+      if (Control.ContainsFocus)
+        grid.Focus();
+      grid.EditorClosed();
+      Control.Visible = false;
+    }
+
     /// <summary>Stores the control's value into the cell being edited; the edit goes on.</summary>
     public void ApplyEdit()
     {

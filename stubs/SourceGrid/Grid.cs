@@ -88,6 +88,10 @@ namespace SourceGrid
         Rows[row].Cells[column] = value;
         if (value != null)
           value.Grid = this;
+        // The program redraws by replacing cells: an open edit of the replaced cell goes on over
+        // the new cell, showing its value, or closes (nothing stored) when the new cell has no editor.
+        if (Editor != null && EditPosition == new Position(row, column))
+          Editor.Replaced(value);
         Invalidate();
       }
     }

@@ -341,9 +341,11 @@ namespace SourceGrid
       return ranges.Exists(r => r.Contains(position));
     }
 
-    /// <param name="mantainFocus">true keeps the active cell, selected; false clears it too</param>
+    /// <param name="mantainFocus">true keeps the active cell, selected; false clears it too (ending its open edit, stored)</param>
     public void ResetSelection(bool mantainFocus)
     {
+      if (!mantainFocus)
+        grid.EndEdit(false);
       ranges.Clear();
       if (mantainFocus && grid.IsValid(ActivePosition))
         ranges.Add(Range.Of(ActivePosition, ActivePosition));

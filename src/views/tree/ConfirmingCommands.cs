@@ -8,7 +8,7 @@ namespace DormeMex.views.tree
 {
   /// <summary>
   /// The main command collection, except that one command asks a Yes/No question before it runs,
-  /// from the menu item and from the Delete key alike.
+  /// from the menu item and from the keyboard alike.
   /// </summary>
   sealed class ConfirmingCommands : ICommandsCollection
   {

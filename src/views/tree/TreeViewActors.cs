@@ -7,9 +7,9 @@ using PMAdapterInterface;
 namespace DormeMex.views.tree
 {
   /// <summary>
-  /// Strategies: selecting one selects it with all its symbols; removing asks first; copy takes
-  /// its symbol list, paste adds what was copied; a drag moves it up or down through the engine's
-  /// move commands.
+  /// Strategies: selecting one selects it with all its symbols; copy takes its symbol list, paste
+  /// overwrites the strategy with what was copied and asks first; a drag moves it up or down
+  /// through the engine's move commands.
   /// </summary>
   sealed class StrategyActor : TreeViewActorBase
   {
@@ -20,7 +20,7 @@ namespace DormeMex.views.tree
     int target = -1;
 
     public StrategyActor(TreeViewActorHolder _holder) :
-      base(_holder, PortfolioNode.ModelType.Strategy, new ConfirmingCommands(_holder, UICommandID.RemoveStrategy, Resources.deleteStrategyWarning))
+      base(_holder, PortfolioNode.ModelType.Strategy, new ConfirmingCommands(_holder, UICommandID.PasteToStrategy, Resources.deleteStrategyWarning))
     {
       menu = new StrategyPopupMenu(commands);
     }
