@@ -9,7 +9,7 @@ set +e
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 export LD_LIBRARY_PATH="$PWD/stubs/native${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 # A fresh home keeps the tests' registry (Mono keeps HKCU under ~/.mono) apart from the user's.
-HOME=$(mktemp -d) xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
+HOME=$(mktemp -d) timeout -k 10 1200 xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
     tests/AlviZo.Tests/bin/Debug/net48/AlviZo.Tests.dll -noshadow 2>&1 | tee /tmp/alvizo-tests.out
 rc=${PIPESTATUS[0]}
 awk '/Total: [0-9]+, Errors/ { gsub(",", ""); total = $3; errors = $5; failed = $7; skipped = $9 }

@@ -29,12 +29,6 @@ namespace AlviZo.Tests
             return form.GridWindow.Grid;
         }
 
-        static void Raise(Control control, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
-            Ui.Pump();
-        }
-
         static Point At(Grid grid, int row, int column)
         {
             return new Point(Enumerable.Range(0, column).Sum(c => grid.Columns[c].Width) + grid.Columns[column].Width / 2,
@@ -44,9 +38,9 @@ namespace AlviZo.Tests
         /// <summary>Presses the left button at one point, moves to the other and releases there.</summary>
         static void Drag(Grid grid, Point from, Point to)
         {
-            Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
-            Raise(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
-            Raise(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+            Ui.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+            Ui.Raise(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
+            Ui.Raise(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
         }
 
         static void Click(Grid grid, int row, int column)
@@ -61,7 +55,7 @@ namespace AlviZo.Tests
             Control focused = editor != null && editor.ContainsFocus ? (Control)editor.TextBox : grid;
             var m = Message.Create(focused.Handle, 0x100, (IntPtr)(int)keys, IntPtr.Zero);
             focused.PreProcessMessage(ref m);
-            Raise(grid, "OnKeyUp", new KeyEventArgs(keys));
+            Ui.Raise(grid, "OnKeyUp", new KeyEventArgs(keys));
         }
 
         static DevAgeTextBoxButton Editor(Grid grid)
@@ -84,12 +78,6 @@ namespace AlviZo.Tests
             var g = form.PortfolioManager.Strategies[strategy].Grid;
             return string.Join("/", Enumerable.Range(0, g.RowCount)
                 .Select(r => string.Join("|", Enumerable.Range(0, g.ColumnCount).Select(c => g.Strings[r, c])).TrimEnd('|')));
-        }
-
-        static void Do(MainForm form, UICommandID id)
-        {
-            form.MainController.Commands.GetCommand(id).Do();
-            Ui.Pump();
         }
 
         [Fact]
@@ -122,7 +110,7 @@ namespace AlviZo.Tests
             Ui.Run(() =>
             {
                 var form = Ui.NewMainForm();
-                Do(form, UICommandID.AddStrategy);
+                Ui.Do(form, UICommandID.AddStrategy);
                 var grid = Show(form);
                 Click(grid, 4, 0);
                 Assert.Equal(new[] { 1 }, form.Environment.CurrentSymbolList);
@@ -145,7 +133,7 @@ namespace AlviZo.Tests
                 Assert.Empty(form.Environment.CurrentSymbolList);
                 Assert.Equal(0, form.Environment.CurrentSymbols.Single().Range.To.Column);
                 double share = grid.Columns[0].Width / (double)grid.Columns.Sum(c => c.Width);
-                Raise(grid, "OnLostFocus", EventArgs.Empty);
+                Ui.Raise(grid, "OnLostFocus", EventArgs.Empty);
                 Ui.Close(form);
                 form = Ui.NewMainForm();
                 grid = Show(form);
@@ -168,7 +156,7 @@ namespace AlviZo.Tests
                 Type(grid, 3, 0, "msft");
                 Type(grid, 4, 0, "ibm");
                 Click(grid, 3, 0);
-                Do(form, command);
+                Ui.Do(form, command);
                 Click(grid, 3, 1);
                 Assert.Equal(symbols, Symbols(form, 0));
                 Ui.Close(form);
@@ -209,12 +197,12 @@ namespace AlviZo.Tests
                 Type(grid, 3, 0, "msft");
                 Type(grid, 4, 0, "ibm");
                 Click(grid, 4, 1);
-                Do(form, UICommandID.GridSelectAllStrategySymbols);
+                Ui.Do(form, UICommandID.GridSelectAllStrategySymbols);
                 var all = form.Environment.CurrentSymbols.Single().Range;
                 Assert.Equal("0,0-2,9", all.From.Row + "," + all.From.Column + "-" + all.To.Row + "," + all.To.Column);
-                Do(form, UICommandID.GoToEndStrategyRow);
+                Ui.Do(form, UICommandID.GoToEndStrategyRow);
                 Assert.Equal(new Position(5, 1), grid.Selection.ActivePosition);
-                Do(form, UICommandID.GoToFirstStrategyRow);
+                Ui.Do(form, UICommandID.GoToFirstStrategyRow);
                 Assert.Equal(new Position(3, 1), grid.Selection.ActivePosition);
                 Ui.Close(form);
             });

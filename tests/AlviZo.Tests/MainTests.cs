@@ -15,12 +15,6 @@ namespace AlviZo.Tests
     /// </summary>
     public class MainTests
     {
-        static void Do(MainForm form, UICommandID id)
-        {
-            form.MainController.Commands.GetCommand(id).Do();
-            Ui.Pump();
-        }
-
         static ToolStripItem MenuItem(MainForm form, string name)
         {
             var strip = form.Controls.OfType<MenuStrip>().Single();
@@ -72,11 +66,11 @@ namespace AlviZo.Tests
             {
                 var form = Ui.NewMainForm();
                 Assert.False(form.MainController.Commands.GetCommand(UICommandID.SavePortfolio).Enabled);
-                Do(form, UICommandID.AddStrategy);
+                Ui.Do(form, UICommandID.AddStrategy);
                 Assert.True(form.MainController.Commands.GetCommand(UICommandID.SavePortfolio).Enabled);
-                Assert.NotNull(Ui.Answer(() => Do(form, UICommandID.NewPortfolio), dialog => dialog.DialogResult = DialogResult.Cancel));
+                Assert.NotNull(Ui.Answer(() => Ui.Do(form, UICommandID.NewPortfolio), dialog => dialog.DialogResult = DialogResult.Cancel));
                 Assert.Equal(2, form.PortfolioManager.Strategies.Count);
-                Ui.Answer(() => Do(form, UICommandID.NewPortfolio), dialog => dialog.DialogResult = DialogResult.No);
+                Ui.Answer(() => Ui.Do(form, UICommandID.NewPortfolio), dialog => dialog.DialogResult = DialogResult.No);
                 Assert.Equal(1, form.PortfolioManager.Strategies.Count);
                 Assert.False(form.MainController.Commands.GetCommand(UICommandID.SavePortfolio).Enabled);
             });
@@ -89,8 +83,8 @@ namespace AlviZo.Tests
             Ui.Run(() =>
             {
                 var form = Ui.NewMainForm();
-                Do(form, UICommandID.AddStrategy);
-                Ui.Answer(() => Do(form, UICommandID.SavePortfolioAs), dialog =>
+                Ui.Do(form, UICommandID.AddStrategy);
+                Ui.Answer(() => Ui.Do(form, UICommandID.SavePortfolioAs), dialog =>
                 {
                     dialog.Controls.OfType<ComboBox>().Single(box => box.Text == "Untitled").Text = path;
                     dialog.Controls.OfType<Button>().Single(button => button.Text == "Save").PerformClick();
@@ -99,8 +93,8 @@ namespace AlviZo.Tests
                 Assert.EndsWith(Path.GetFileNameWithoutExtension(path), form.Text);
                 Assert.Equal(path, form.Wsp.RecentList.RecentPortfolios[Path.GetFileNameWithoutExtension(path)]);
 
-                Do(form, UICommandID.AddStrategy);
-                Do(form, UICommandID.SavePortfolio);
+                Ui.Do(form, UICommandID.AddStrategy);
+                Ui.Do(form, UICommandID.SavePortfolio);
                 form.CloseWorkspace();
                 form.CreateWorkspaceImpl(WspCreateType.Load, path);
                 Assert.Equal("Strategy 3", form.PortfolioManager.Strategies[2].Name);
@@ -131,10 +125,10 @@ namespace AlviZo.Tests
             Ui.Run(() =>
             {
                 var form = Ui.NewMainForm();
-                Do(form, UICommandID.AddStrategy);
-                Do(form, UICommandID.AddStrategy);
+                Ui.Do(form, UICommandID.AddStrategy);
+                Ui.Do(form, UICommandID.AddStrategy);
                 form.PortfolioManager.Strategies[1].Name = "Other";
-                Do(form, UICommandID.AddStrategy);
+                Ui.Do(form, UICommandID.AddStrategy);
                 Assert.Equal("Strategy 2", form.PortfolioManager.Strategies[3].Name);
                 Assert.Equal(4, form.TreeWindow.Tree.Root.Children.Count);
                 var grid = form.GridWindow.Grid;
@@ -177,8 +171,8 @@ namespace AlviZo.Tests
             {
                 var form = Ui.NewMainForm();
                 form.TreeWindow.DockState = DockState.DockRight;
-                Do(form, UICommandID.AddStrategy);
-                Assert.NotNull(Ui.Answer(() => Do(form, UICommandID.ExitApp), dialog => dialog.DialogResult = DialogResult.No));
+                Ui.Do(form, UICommandID.AddStrategy);
+                Assert.NotNull(Ui.Answer(() => Ui.Do(form, UICommandID.ExitApp), dialog => dialog.DialogResult = DialogResult.No));
                 Assert.True(form.IsDisposed);
                 Assert.Equal(DockState.DockRight, Ui.NewMainForm().TreeWindow.DockState);
             });

@@ -26,12 +26,6 @@ namespace AlviZo.Tests
             return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
-        static void Raise(Control control, string method, EventArgs e)
-        {
-            control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
-            Ui.Pump();
-        }
-
         static ICommand Command(MainForm form, UICommandID id)
         {
             return form.MainController.Commands.GetCommand(id);
@@ -85,7 +79,7 @@ namespace AlviZo.Tests
         static string SwitchServer(MainForm form, bool online, bool backfill)
         {
             var link = Get<LinkLabel>(form.DataRangeWindow, "lnkLblDSMode");
-            return Answers(() => Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0])), dialog =>
+            return Answers(() => Ui.Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0])), dialog =>
             {
                 var modes = (DormeMex.main_window.DataServerModeForm)dialog;
                 (online ? modes.rdOnline : modes.rdOffline).Checked = true;
@@ -117,7 +111,7 @@ namespace AlviZo.Tests
                 Get<TextBox>(form.DataRangeWindow, "textBoxBackNumber").Text = "20";
                 Get<ComboBox>(form.DataRangeWindow, "comboBoxBackType").SelectedIndex = 1;
                 Get<ComboBox>(form.DataRangeWindow, "comboBoxTimeZone").SelectedIndex = 1;
-                Raise(Get<CheckBox>(form.DataRangeWindow, "buttonAnchor1"), "OnClick", EventArgs.Empty);
+                Ui.Raise(Get<CheckBox>(form.DataRangeWindow, "buttonAnchor1"), "OnClick", EventArgs.Empty);
                 Get<DateTimePicker>(form.DataRangeWindow, "dateTimePickerBack").Value = new DateTime(2020, 5, 4);
                 Answers(() => Command(form, UICommandID.SavePortfolioAs).Do(), dialog =>
                 {
@@ -181,7 +175,7 @@ namespace AlviZo.Tests
                 Get<RadioButton>(window, "radioButtonDateRange").Checked = true;
                 if (!pinnedEnd)
                 {
-                    Raise(Get<CheckBox>(window, "buttonAnchor2"), "OnClick", EventArgs.Empty);
+                    Ui.Raise(Get<CheckBox>(window, "buttonAnchor2"), "OnClick", EventArgs.Empty);
                     Get<DateTimePicker>(window, "dateTimePickerDateTo").Value = new DateTime(2020, 1, 1);
                 }
                 Get<DateTimePicker>(window, "dateTimePickerDateFrom").Value = DateTime.Now.AddDays(2);
@@ -254,7 +248,7 @@ namespace AlviZo.Tests
                 var form = Ui.NewMainForm();
                 Assert.Equal(Res.ResourceManager.GetString(message), Run(form, id));
                 SwitchServer(form, true, true);
-                Raise(Get<CheckBox>(form.DataRangeWindow, "buttonAnchor1"), "OnClick", EventArgs.Empty);
+                Ui.Raise(Get<CheckBox>(form.DataRangeWindow, "buttonAnchor1"), "OnClick", EventArgs.Empty);
                 Assert.Equal(Res.ResourceManager.GetString(message), Run(form, id));
                 Assert.Equal(Mode.Backtesting, form.Environment.CurrentMode);
                 Assert.True(form.RTPorogressWindow.IsHidden);

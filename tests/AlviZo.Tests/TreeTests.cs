@@ -21,12 +21,6 @@ namespace AlviZo.Tests
     /// </summary>
     public class TreeTests
     {
-        static void Do(MainForm form, UICommandID id, object data = null)
-        {
-            form.MainController.Commands.GetCommand(id).Do(data);
-            Ui.Pump();
-        }
-
         /// <summary>Selects a cell as a click in the grid does.</summary>
         static void Select(MainForm form, int strategy, int row, int column)
         {
@@ -38,14 +32,14 @@ namespace AlviZo.Tests
         static void Type(MainForm form, int strategy, int row, int column, string symbol)
         {
             Select(form, strategy, row, column);
-            Do(form, UICommandID.ManualEditSymbol, symbol);
+            Ui.Do(form, UICommandID.ManualEditSymbol, symbol);
         }
 
         /// <summary>Adds the first two signals of the catalogue to the strategy.</summary>
         static void AddSignals(MainForm form, int strategy)
         {
             form.Environment.DataMediator.SelectStrategyWithSymbols(new[] { strategy });
-            Ui.Answer(() => Do(form, UICommandID.AddSignals), dialog =>
+            Ui.Answer(() => Ui.Do(form, UICommandID.AddSignals), dialog =>
             {
                 var list = dialog.Controls.OfType<CheckedListBox>().Single();
                 list.SetItemChecked(0, true);
@@ -62,13 +56,6 @@ namespace AlviZo.Tests
         static string Text(TreeNodeAdv node)
         {
             return ((Node)node.Tag).Text;
-        }
-
-        /// <summary>Runs a protected event method (OnKeyDown, OnMouseDown) as the window's messages do.</summary>
-        static void Raise(Control control, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
-            Ui.Pump();
         }
 
         /// <summary>Answers the message box that action shows; returns its text.</summary>
@@ -111,14 +98,14 @@ namespace AlviZo.Tests
                 Assert.Equal(2, Node(form, 0, 1).Children.Count);
 
                 // A click on a check box, then the node menu's check commands over the selection.
-                Raise(form.TreeWindow.Tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 20, 9, 0));
+                Ui.Raise(form.TreeWindow.Tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 20, 9, 0));
                 Assert.False(strategy.Enabled);
                 form.TreeWindow.Tree.SelectedNode = Node(form, 0);
-                Do(form, UICommandID.CheckInverse, Node(form, 0));
+                Ui.Do(form, UICommandID.CheckInverse, Node(form, 0));
                 Assert.True(strategy.Enabled);
                 Node(form, 0).Expand();
                 form.TreeWindow.Tree.SelectedNode = Node(form, 0, 1, 1);
-                Do(form, UICommandID.UnCheck, Node(form, 0, 1, 1));
+                Ui.Do(form, UICommandID.UnCheck, Node(form, 0, 1, 1));
                 Assert.Equal(new[] { true, false }, strategy.Signals.Select(s => s.Enabled));
                 Ui.Close(form);
             });
@@ -131,22 +118,22 @@ namespace AlviZo.Tests
             {
                 var form = Ui.NewMainForm();
                 var tree = form.TreeWindow.Tree;
-                Do(form, UICommandID.AddStrategy);
+                Ui.Do(form, UICommandID.AddStrategy);
                 Func<TextBox> rename = () =>
                 {
-                    Do(form, UICommandID.BeginRenameStrategy, tree.SelectedNode);
+                    Ui.Do(form, UICommandID.BeginRenameStrategy, tree.SelectedNode);
                     return tree.Controls.OfType<TextBox>().SingleOrDefault();
                 };
                 tree.SelectedNode = Node(form, 1);
                 var editor = rename();
                 Assert.Equal("Strategy 2", editor.Text);
                 editor.Text = "Strategy 1";
-                string warning = Answer(() => Raise(editor, "OnKeyDown", new KeyEventArgs(Keys.Enter)), DialogResult.OK);
+                string warning = Answer(() => Ui.Raise(editor, "OnKeyDown", new KeyEventArgs(Keys.Enter)), DialogResult.OK);
                 Assert.Contains("Another strategy has already been assigned this name", warning);
                 Assert.Equal("Strategy 2", form.PortfolioManager.Strategies[1].Name);
                 editor = rename();
                 editor.Text = " Trend ";
-                Raise(editor, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                Ui.Raise(editor, "OnKeyDown", new KeyEventArgs(Keys.Enter));
                 Assert.Equal("Trend", form.PortfolioManager.Strategies[1].Name);
                 Assert.Equal("Trend (Broker: None)", Text(Node(form, 1)));
                 // Only strategies are renamed: the editor does not open on their Symbols node.
@@ -165,25 +152,25 @@ namespace AlviZo.Tests
                 var form = Ui.NewMainForm();
                 var strategies = form.PortfolioManager.Strategies;
                 Type(form, 0, 0, 0, "AAPL");
-                Do(form, UICommandID.AddStrategy);
+                Ui.Do(form, UICommandID.AddStrategy);
                 Type(form, 1, 0, 0, "MSFT");
                 Type(form, 1, 1, 0, "GOOG");
                 var tree = FocusedTree(form);
                 tree.SelectedNode = Node(form, 0);
-                Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.C | Keys.Control));
+                Ui.Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.C | Keys.Control));
                 tree.SelectedNode = Node(form, 1);
-                string question = Answer(() => Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.V | Keys.Control)), DialogResult.No);
+                string question = Answer(() => Ui.Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.V | Keys.Control)), DialogResult.No);
                 Assert.Contains("Do you really want to overwrite the existing strategy?", question);
                 Assert.Equal("GOOG", strategies[1].Grid.Strings[1, 0]);
                 tree.Focus(); // the message box took it
-                Answer(() => Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.V | Keys.Control)), DialogResult.Yes);
+                Answer(() => Ui.Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.V | Keys.Control)), DialogResult.Yes);
                 Assert.Equal(new[] { "AAPL", "" }, new[] { strategies[1].Grid.Strings[0, 0], strategies[1].Grid.Strings[1, 0] });
 
                 tree.SelectedNode = Node(form, 1);
-                question = Answer(() => Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Delete)), DialogResult.No);
+                question = Answer(() => Ui.Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Delete)), DialogResult.No);
                 Assert.Contains("delete the strategy \"Strategy 2\"", question);
                 Assert.Equal(2, strategies.Count);
-                Answer(() => Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Delete)), DialogResult.Yes);
+                Answer(() => Ui.Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Delete)), DialogResult.Yes);
                 Assert.Equal(1, strategies.Count);
                 Assert.Equal(1, tree.Root.Children.Count);
                 Ui.Close(form);
@@ -199,8 +186,8 @@ namespace AlviZo.Tests
             Ui.Run(() =>
             {
                 var form = Ui.NewMainForm();
-                Do(form, UICommandID.AddStrategy);
-                Do(form, UICommandID.AddStrategy);
+                Ui.Do(form, UICommandID.AddStrategy);
+                Ui.Do(form, UICommandID.AddStrategy);
                 var tree = form.TreeWindow.Tree;
                 tree.SelectedNode = Node(form, dragged);
                 var actor = new TreeViewActorHolder(form).GetActorForNode((Node)tree.SelectedNode.Tag);
@@ -224,7 +211,7 @@ namespace AlviZo.Tests
                 Type(form, 0, 0, 0, "AAPL");
                 Type(form, 0, 0, 1, "MSFT");
                 AddSignals(form, 0);
-                Do(form, UICommandID.TreeExpandAll, Node(form, 0));
+                Ui.Do(form, UICommandID.TreeExpandAll, Node(form, 0));
                 tree.SelectedNode = Node(form, 0, 0, 0, 0);
                 Assert.Equal(new GridRC(0, 1), env.CurrentSymbols.Single().Range.From);
                 tree.SelectedNode = Node(form, 0, 1, 1);
@@ -255,7 +242,7 @@ namespace AlviZo.Tests
                 Node(form, 0).Expand();
                 Node(form, 0, 1).Expand();
                 tree.SelectedNode = Node(form, 0, 1, signal);
-                Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+                Ui.Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Delete));
                 Assert.Equal(1, form.PortfolioManager.Strategies[0].Signals.Count);
                 Assert.Equal(selected, Text(tree.SelectedNode));
                 Ui.Close(form);
@@ -274,7 +261,7 @@ namespace AlviZo.Tests
                 Assert.True(save.Enabled);
                 Type(form, 0, 0, 0, "AAPL");
                 Type(form, 0, 0, 1, "MSFT");
-                Do(form, UICommandID.AddStrategy);
+                Ui.Do(form, UICommandID.AddStrategy);
                 Node(form, 0, 0).Expand();
                 string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pws");
                 using (var stream = File.Create(path))

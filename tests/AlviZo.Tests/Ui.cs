@@ -35,6 +35,7 @@ namespace AlviZo.Tests
                 }
             });
             thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
             thread.Start();
             if (!thread.Join(TimeSpan.FromMinutes(2)))
                 throw new TimeoutException("The test's window did not return (a dialog left open?)");
@@ -70,6 +71,28 @@ namespace AlviZo.Tests
         {
             form.CloseWorkspace();
             form.Dispose();
+        }
+
+        /// <summary>
+        /// Runs a command as its menu item or button does.
+        /// </summary>
+        public static void Do(MainForm form, DormeMex.commands.UICommandID id, object data = null)
+        {
+            var command = form.MainController.Commands.GetCommand(id);
+            if (data == null)
+                command.Do();
+            else
+                command.Do(data);
+            Pump();
+        }
+
+        /// <summary>
+        /// Runs a protected event method (OnKeyDown, OnMouseDown) as the window's messages do.
+        /// </summary>
+        public static void Raise(Control control, string method, EventArgs e)
+        {
+            control.GetType().GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+            Pump();
         }
 
         public static void Pump()
