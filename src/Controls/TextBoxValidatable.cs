@@ -53,12 +53,12 @@ namespace DormeMex.Controls
 		}
 
 		/// <summary>
-		/// Accepted range is 1 to 1,000,000 inclusive: "0" fails and "1000000" passes. Text that is
-		/// no int (pasted letters, more digits than an int holds) fails the same way.
+		/// int.Parse throws on empty text, non-digits or values beyond int. Accepted range is 1 to
+		/// 1,000,000 inclusive: "0" fails and "1000000" passes.
 		/// </summary>
 		protected void VerifyTextBoxValueRange(string text) {
-			int res;
-			if (!int.TryParse(this.Text, out res) || res < 1 || res > 1000000){
+			int res = int.Parse(this.Text);
+			if (res < 1 || res > 1000000){
 				throw new VerifyingException(text, this);
 			}
 		}

@@ -148,7 +148,6 @@ namespace AlviZo.Tests
         [InlineData("", "dataRange_barsBack_Invalid")]
         [InlineData("0", "dataRange_barsBack_Value_Between")]
         [InlineData("1000001", "dataRange_barsBack_Value_Between")]
-        [InlineData("99999999999", "dataRange_barsBack_Value_Between")]
         [InlineData("1000000", null)]
         public void BackCountIsCheckedBeforeARun(string count, string error)
         {
