@@ -20,7 +20,7 @@ namespace DormeMex.views.tree
     int target = -1;
 
     public StrategyActor(TreeViewActorHolder _holder) :
-      base(_holder, PortfolioNode.ModelType.Strategy, new ConfirmingCommands(_holder, UICommandID.PasteToStrategy, Resources.deleteStrategyWarning))
+      base(_holder, PortfolioNode.ModelType.Strategy, _holder.Commands)
     {
       menu = new StrategyPopupMenu(commands);
     }
@@ -37,7 +37,10 @@ namespace DormeMex.views.tree
 
     public override void TryPaste()
     {
-      TryDo(UICommandID.PasteToStrategy);
+      var command = commands.GetCommand(UICommandID.PasteToStrategy);
+      if (command.Enabled && ProductPathInfo.ProductPathInfo.MessageBox(holder.Tree, Resources.deleteStrategyWarning,
+            System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.Yes)
+        command.Do();
     }
 
     /// <summary>
