@@ -35,7 +35,7 @@ namespace DockPanelTheme
         IPaneIndicatorFactory, IPanelIndicatorFactory, IWindowSplitterControlFactory
     {
         public AutoHideStripBase CreateAutoHideStrip(DockPanel panel) => new AutoHideStrip(panel);
-        public DockPanel.AutoHideWindowControl CreateAutoHideWindow(DockPanel panel) => new DockPanel.AutoHideWindowControl(panel);
+        public DockPanel.AutoHideWindowControl CreateAutoHideWindow(DockPanel panel) => new AutoHideWindow(panel);
         public DockPanel.DockDragHandler.DockIndicator CreateDockIndicator(DockPanel.DockDragHandler handler) => new DockPanel.DockDragHandler.DockIndicator(handler);
         public DockOutlineBase CreateDockOutline() => new Outline();
         public DockPaneCaptionBase CreateDockPaneCaption(DockPane pane) => new Caption(pane);
@@ -50,6 +50,26 @@ namespace DockPanelTheme
     class Window : DockWindow
     {
         public Window(DockPanel panel, DockState state) : base(panel, state) { }
+    }
+
+    /// <summary>
+    /// The panel an auto-hidden window slides out in: the splitter on its inner edge, the active
+    /// pane in the rest, the other panes out of sight.
+    /// </summary>
+    class AutoHideWindow : DockPanel.AutoHideWindowControl
+    {
+        public AutoHideWindow(DockPanel panel) : base(panel) { }
+
+        protected override void OnLayout(LayoutEventArgs e)
+        {
+            var state = DockState;
+            m_splitter.Dock = state == DockState.DockLeftAutoHide ? DockStyle.Right : state == DockState.DockRightAutoHide ? DockStyle.Left
+                : state == DockState.DockTopAutoHide ? DockStyle.Bottom : DockStyle.Top;
+            var shown = DisplayingRectangle;
+            foreach (var pane in Controls.OfType<DockPane>())
+                pane.Bounds = pane == ActivePane ? shown : new Rectangle(-shown.Width, shown.Y, shown.Width, shown.Height);
+            base.OnLayout(e);
+        }
     }
 
     static class Draw
@@ -158,9 +178,11 @@ namespace DockPanelTheme
             var content = DockPane.ActiveContent;
             int size = Height - 2;
             close.Bounds = new Rectangle(Width - size - 1, 1, size, size);
-            close.Visible = content != null && content.DockHandler.CloseButtonVisible;
+            // Visible reads false while the window is not shown yet: the layout keeps its own answer.
+            bool closeShown = content != null && content.DockHandler.CloseButtonVisible;
+            close.Visible = closeShown;
             close.Enabled = content != null && content.DockHandler.CloseButton;
-            pin.Bounds = new Rectangle((close.Visible ? close.Left : Width) - size - 1, 1, size, size);
+            pin.Bounds = new Rectangle((closeShown ? close.Left : Width) - size - 1, 1, size, size);
             pin.Visible = !DockPane.IsFloat;
             base.OnLayout(e);
         }

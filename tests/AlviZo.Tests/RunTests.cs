@@ -277,6 +277,14 @@ namespace AlviZo.Tests
                 Assert.False(Get<ToolStripButton>(form, "toolStripBackTest").Available);
                 Assert.False(Get<ToolStripMenuItem>(form, "addStrategyToolStripMenuItem1").Enabled);
                 Assert.True(Get<ToolStripMenuItem>(form, "FinishToolStripMenuItem").Enabled);
+                // Graph Properties waits at the graph's edge and slides out whole.
+                var properties = form.RTGraphPropertiesWindow;
+                Assert.Equal(DockState.DockLeftAutoHide, properties.DockState);
+                form.GraphWnd.DockPanel.ActiveAutoHideContent = properties;
+                Ui.Pump();
+                var grid = Get<PropertyGrid>(properties, "propertyGrid");
+                Assert.True(properties.Pane.Parent.ClientRectangle.Contains(properties.Pane.Bounds) && properties.Pane.Width > 100 && properties.Pane.Height > 100);
+                Assert.True(grid.Width > 100 && grid.Height > 100);
                 // The mode is not switched while a run goes on.
                 Assert.Equal(Res.ErrorSwithServerMode, SwitchServer(form, false, false));
                 Assert.Equal(DataServerMode.dll_server2, form.DataRangeWindow.DataMode);
