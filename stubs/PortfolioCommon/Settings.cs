@@ -72,6 +72,12 @@ namespace PortfolioCommon
       get { return string.IsNullOrEmpty(RegistryUtils.LoadParam<string>(Name, null)); }
     }
 
+    /// <summary>The currency new portfolios start with; null while none is stored.</summary>
+    public static string Default
+    {
+      get { return RegistryUtils.LoadParam<string>(Name, null); }
+    }
+
     public static void SaveAsDefault(string currency)
     {
       RegistryUtils.SaveParam(Name, currency);

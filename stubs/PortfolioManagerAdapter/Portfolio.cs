@@ -34,6 +34,7 @@ namespace PortfolioManagerAdapter
     internal static PortfolioManager CreateNew(IEnvironment env)
     {
       var pm = new PortfolioManager(env);
+      pm.Properties.Restore(PortfolioCommon.PrefCurrency.Default);
       pm.List.Add(new Strategy(pm, pm.FreeName("Strategy ")));
       return pm;
     }

@@ -54,6 +54,9 @@ namespace AlviZo.Tests
                 });
                 Assert.NotNull(asked);
                 Assert.Equal("EUR", form.PortfolioManager.PortfolioProperties.Currency.Value);
+                // Later portfolios start from the stored default.
+                Ui.Answer(() => Ui.Do(form, UICommandID.NewPortfolio), dialog => dialog.DialogResult = DialogResult.No);
+                Assert.Equal("EUR", ((ComboBox)form.PortfolioSettingsWindow.Controls["currency"]).Text);
                 form.CloseWorkspace();
                 Assert.Null(Ui.Answer(() => finalConstruct.Invoke(form, null), dialog => dialog.Close()));
             });
