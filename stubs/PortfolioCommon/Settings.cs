@@ -69,7 +69,7 @@ namespace PortfolioCommon
 
     public static bool DefaultIsEmpty
     {
-      get { return string.IsNullOrEmpty(RegistryUtils.LoadParam<string>(Name, null)); }
+      get { return string.IsNullOrEmpty(Default); }
     }
 
     /// <summary>The currency new portfolios start with; null while none is stored.</summary>
