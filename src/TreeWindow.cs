@@ -28,6 +28,8 @@ namespace DormeMex
             {
                 components.Dispose();
             }
+            if (disposing)
+                UnbindCommandsToMenus();
             base.Dispose(disposing);
         }
 

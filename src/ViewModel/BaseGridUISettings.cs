@@ -133,7 +133,7 @@ namespace DormeMex.ViewModel
         /// </summary>
         public virtual bool RemoveChild(BaseGroupUISettings rData)
         {
-            if (rData == null || Children.Contains(rData) == false)
+            if (rData == null || Children == null || Children.Contains(rData) == false)
             {
                 return false;
             }
@@ -143,7 +143,7 @@ namespace DormeMex.ViewModel
 
             if (rData.Children != null)
             {
-                foreach (BaseGroupUISettings rd in rData.Children)
+                foreach (BaseGroupUISettings rd in rData.Children.ToList())
                 {
                     rData.RemoveChild(rd);
                 }

@@ -12,8 +12,8 @@ using System.Drawing;
 namespace DormeMex.menus
 {
 	/// <summary>
-	/// Context menu whose items run commands. The node passed to the last Show is handed to each
-	/// command's Do.
+	/// Context menu whose items run commands. The node passed to the last Show or
+	/// ExecuteDefaultCmd is handed to each command's Do.
 	/// </summary>
 	public class TreePopupMenuBase : ContextMenu
 	{
@@ -104,10 +104,10 @@ namespace DormeMex.menus
 		}
 
 		/// <summary>
-		/// Runs only the first item marked default. Its command receives Node from the last Show
-		/// call.
+		/// Runs only the first item marked default. Its command receives the node passed here.
 		/// </summary>
 		public void ExecuteDefaultCmd(TreeViewDragDrop tree, TreeNodeAdv node) {
+			this.node = node;
 			foreach (TreeContextMenuItemUpdatable item in items) {
 				if (item.IsDefault) {
 					item.Execute();

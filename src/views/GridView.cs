@@ -828,6 +828,7 @@ namespace DormeMex.views
       missingSymbolViewOdd.ForeColor = missingSymbolForeColor;
       missingSymbolViewEven.ForeColor = missingSymbolForeColor;
       errorRowAndMisssingSymbolView.BackColor = errorRowColor;
+      errorRowAndMisssingSymbolView.ForeColor = missingSymbolForeColor;
     }
 
     /// <summary>

@@ -143,7 +143,7 @@ namespace DormeMex.views
             set
             {
                 // An InvalidOperationException from either assignment is swallowed. If it comes
-                // from Enabled, the node keeps the new check state.
+                // from Enabled, the node goes back to the signal's state.
                 try
                 {
                     base.CheckState = value;
@@ -151,6 +151,7 @@ namespace DormeMex.views
                 }
                 catch (System.InvalidOperationException)
                 {
+                    SetChecked(m_signalData.Enabled);
                 }
             }
         }

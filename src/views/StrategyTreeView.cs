@@ -74,9 +74,8 @@ namespace DormeMex.views
 
             if(IsStrategyDataRowEmpty(strategyData.Grid, rowNum))
             {
-                // Here the range ID indexes the root nodes directly, without going through the
-                // mapper.
-                symbolsListNode = model.Nodes[_range.ID].Nodes[0];
+                // The strategy node is looked up through the mapper, as for a filled row.
+                symbolsListNode = model.Nodes[mapper.StrategyNodeIdByStrategyId(_range.ID)].Nodes[0];
 
                 // An empty row removes the node only when the next slot is still tagged with this
                 // row, so a node that belongs to another row stays.

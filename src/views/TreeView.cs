@@ -249,13 +249,13 @@ namespace DormeMex.views
         foreach (int ind in prevSelectionCoords)
         {
           // If the path breaks, select the deepest node reached, or the last top-level node when
-          // it breaks already at the top.
+          // it breaks already at the top (none when no top-level node is left).
           if (current.Children.Count <= ind)
           {
             //Try to return selection to parent if last could not be found
             if (current.Index != -1)
               tree.SelectedNode = current;
-            else
+            else if (current.Children.Count != 0)
               //Or just to the last node
 
               tree.SelectedNode = current.Children[current.Children.Count - 1];

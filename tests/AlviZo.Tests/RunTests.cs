@@ -212,10 +212,13 @@ namespace AlviZo.Tests
             Ui.Run(() =>
             {
                 var form = Ui.NewMainForm();
-                Type(form, 0, 0, "AAPL");
+                Type(form, 0, 0, "ZZZ");
                 Type(form, 1, 0, "MSFT");
                 Type(form, 1, 1, "$SPX");
                 Assert.Equal("Each tradeable symbol must have a corresponding informational symbol.", Run(form, UICommandID.BackTest));
+                // An unknown symbol keeps its red on the flagged row.
+                Assert.Equal(System.Drawing.Color.Red, form.GridWindow.Grid[3, 0].View.ForeColor);
+                Type(form, 0, 0, "AAPL");
                 Assert.False(Command(form, UICommandID.ShowPerformanceReport).Enabled);
 
                 Type(form, 0, 1, "$NDX");

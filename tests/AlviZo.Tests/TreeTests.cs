@@ -10,6 +10,7 @@ using DormeMex.commands;
 using DormeMex.Controls;
 using DormeMex.views.tree;
 using PMAdapterInterface;
+using PMAdapterInterface.environment;
 using Xunit;
 
 namespace AlviZo.Tests
@@ -107,6 +108,12 @@ namespace AlviZo.Tests
                 form.TreeWindow.Tree.SelectedNode = Node(form, 0, 1, 1);
                 Ui.Do(form, UICommandID.UnCheck, Node(form, 0, 1, 1));
                 Assert.Equal(new[] { true, false }, strategy.Signals.Select(s => s.Enabled));
+
+                // While a real-time run goes on the signal refuses, and its box stays as the signal is.
+                form.Environment.CurrentMode = Mode.LiveTrading;
+                ((Node)Node(form, 0, 1, 0).Tag).IsChecked = false;
+                Assert.True(((Node)Node(form, 0, 1, 0).Tag).IsChecked);
+                form.Environment.CurrentMode = Mode.Backtesting;
                 Ui.Close(form);
             });
         }
