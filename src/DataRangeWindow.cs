@@ -571,8 +571,9 @@ namespace DormeMex
 			Data.IntervalType = radioButtonBack.Checked
 				? IntervalType.Back
 				: IntervalType.DateRange;
-			int backNumber = 1;
-			int.TryParse(textBoxBackNumber.Text, out backNumber);
+			int backNumber;
+			if (!int.TryParse(textBoxBackNumber.Text, out backNumber))
+				backNumber = 1;
 			// The manual date is remembered only while not pinned, so pinning and later unpinning
 			// restores the user's own date.
 			if(!buttonAnchor1.Checked)
@@ -932,6 +933,7 @@ namespace DormeMex
 					Data.ServerMode = DataMode = dsMode;
 				}
 			}
+			dsDisplay.Dispose();
 		}
 	}
 	#endregion

@@ -780,20 +780,23 @@ namespace DormeMex
                 }
                 else
                 {
+                    isRestoring = false;
                     throw;
                 }
             }
             finally
             {
                 // Runs on success, on the retry path and before a rethrow, so the recent list is
-                // rebuilt every time.
-                ReloadRecentMenu();
+                // rebuilt every time a workspace is left standing.
+                if (wsp != null)
+                    ReloadRecentMenu();
             }
 
-            // Raised after the try block, so it is skipped when the exception is rethrown. After a
-            // successful retry, the nested call has already raised it once and this line raises it
-            // again.
-            environment.EventsGenerators.GetGenerator(EventsID.WSP_Loaded).GenerateAsync(new DormeMex.commands.WSPEventInfo(true));
+            // Raised after the try block, so it is skipped when the exception is rethrown or the
+            // form closed. After a successful retry, the nested call has already raised it once
+            // and this line raises it again.
+            if (wsp != null)
+                environment.EventsGenerators.GetGenerator(EventsID.WSP_Loaded).GenerateAsync(new DormeMex.commands.WSPEventInfo(true));
         }
 
         private void ReloadRecentMenu()
@@ -1285,6 +1288,7 @@ namespace DormeMex
         {
             HelpForm form = new HelpForm();
             form.ShowDialog();
+            form.Dispose();
         }
 
         internal byte[] Serialize()

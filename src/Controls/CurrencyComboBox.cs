@@ -74,7 +74,7 @@ namespace DormeMex.Controls {
 		}
 
 		protected override void Dispose(bool disposing) {
-			if(disposing){
+			if(disposing && this.m_data != null){
 				this.m_data.Currency.Changed -= this.Currency_Changed;
 				this.SelectedIndexChanged -= this.CurrencyComboBox_SelectedIndexChanged;
 			}

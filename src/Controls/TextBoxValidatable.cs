@@ -65,10 +65,11 @@ namespace DormeMex.Controls
 		#endregion
 
 		/// <summary>
-		/// Undoes the subscription made in PostLoad.
+		/// Undoes the subscription made in PostLoad, then disposes the control.
 		/// </summary>
 		public void Dispose() {
 			this.TextChanged -= this.OnTextChanged;
+			base.Dispose();
 		}
 	}
 

@@ -85,6 +85,8 @@ namespace DormeMex.views
 	
 		public void Dispose()
 		{			
+			m_environment.ChangesNotifier.UnSubscribe(ChangesCategory.SwitchableRTIsOn, OnSwitchRTModeOn);
+			m_environment.ChangesNotifier.UnSubscribe(ChangesCategory.SwitchableRTIsOff, OnSwitchRTModeOff);
 			foreach (MenuItemUpdatable item in items)
 			{
 				item.Dispose();
