@@ -40,7 +40,8 @@ namespace DormeMex.Persist
         // Properties with no serialized value are not written, so an old registry value stays in
         // place.
         if (propval != null && propval.SerializedValue != null)
-          GetRegKey(propval.Property).SetValue(propval.Name, propval.SerializedValue);
+          using (RegistryKey key = GetRegKey(propval.Property))
+            key.SetValue(propval.Name, propval.SerializedValue);
       }
     }
     public override SettingsPropertyValueCollection GetPropertyValues(SettingsContext context, SettingsPropertyCollection props)
@@ -51,7 +52,8 @@ namespace DormeMex.Persist
         SettingsPropertyValue value = new SettingsPropertyValue(prop);
         value.IsDirty = false;
         // A missing registry value gives null, which leaves the property at its default.
-        value.SerializedValue = GetRegKey(prop).GetValue(prop.Name);
+        using (RegistryKey key = GetRegKey(prop))
+          value.SerializedValue = key.GetValue(prop.Name);
         values.Add(value);
       }
       return values;
