@@ -64,9 +64,9 @@ namespace DormeMex.commands
         private readonly List<ButtonUpdateable> m_items =
             new List<ButtonUpdateable>();
 
-        public Commands2ButtonBinder(MainForm mPMan)
+        public Commands2ButtonBinder(MainForm owner)
         {
-            m_owner = mPMan;
+            m_owner = owner;
         }
 
         public void Register(Button _control, CommandID cmd)
@@ -83,10 +83,10 @@ namespace DormeMex.commands
             Delete();
             IPortfolioManager pManager = m_owner.PortfolioManager;
 
-            foreach(Pair<Button, CommandID> cmd in m_cmd_map)
+            foreach(Pair<Button, CommandID> binding in m_cmd_map)
             {
-                m_items.Add(new ButtonUpdateable(cmd.First,
-                                                 pManager.Commands.GetCommand(cmd.Second)));
+                m_items.Add(new ButtonUpdateable(binding.First,
+                                                 pManager.Commands.GetCommand(binding.Second)));
             }
         }
 

@@ -34,8 +34,7 @@ namespace DormeMex.commands
             // form and stays above it. With no open forms it is shown unowned.
             if (System.Windows.Forms.Application.OpenForms.Count > 0)
             {
-                WindowInteropHelper ownerWindow = new WindowInteropHelper(wnd);
-                ownerWindow.Owner = System.Windows.Forms.Application.OpenForms[0].Handle;
+                new WindowInteropHelper(wnd).Owner = System.Windows.Forms.Application.OpenForms[0].Handle;
                 wnd.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             }
             wnd.ShowDialog();

@@ -25,8 +25,7 @@ namespace DormeMex.commands
             {
                 // The data now matches the file, so Save is disabled. The cast requires the
                 // factory to hold a SavePortfolioCommand under this id.
-                ICommand saveCommand = context.UICommandFactory.GetCommand(UICommandID.SavePortfolio);
-                ((SavePortfolioCommand)saveCommand).DisableSave();
+                ((SavePortfolioCommand)context.UICommandFactory.GetCommand(UICommandID.SavePortfolio)).DisableSave();
             }
         }
     }

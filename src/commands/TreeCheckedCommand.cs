@@ -24,14 +24,14 @@ namespace DormeMex.commands
             {
                 foreach (Aga.Controls.Tree.TreeNodeAdv node in selectedNodes)
                 {   
-                    var tmp = node.Tag as PortfolioNode;
-                    if (tmp != null && tmp.IsCheckable)
+                    var portfolioNode = node.Tag as PortfolioNode;
+                    if (portfolioNode != null && portfolioNode.IsCheckable)
                     {
                         switch (id)
                         {
-                            case UICommandID.Check: { tmp.IsChecked = true; break; }
-                            case UICommandID.UnCheck: { tmp.IsChecked = false; break; }
-                            case UICommandID.CheckInverse: { tmp.IsChecked = !tmp.IsChecked; break; }
+                            case UICommandID.Check: { portfolioNode.IsChecked = true; break; }
+                            case UICommandID.UnCheck: { portfolioNode.IsChecked = false; break; }
+                            case UICommandID.CheckInverse: { portfolioNode.IsChecked = !portfolioNode.IsChecked; break; }
                         }
                     }
                 }
