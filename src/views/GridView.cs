@@ -242,8 +242,7 @@ namespace DormeMex.views
     /// <param name="pos"> позиция ячейки грида в экранном диапазоне</param>
     public Object SymbolCellType(Position pos)
     {
-      var cell = grid[pos.Row, pos.Column];
-      return cell.Tag;
+      return grid[pos.Row, pos.Column].Tag;
     }
 
     void StrategyNameChangedHandler(Object data)
@@ -403,9 +402,9 @@ namespace DormeMex.views
           grid.Selection.Focus(DataRangeToViewRange(selectedGridRanges[0].Range, strategiesViewsIndex[selectedGridRanges[0].ID]).Start, false);
         }
       }
-      var rr = selectedGridRanges[0].Range;
-      var rrr = DataRangeToViewRange(rr, strategiesViewsIndex[selectedGridRanges[0].ID]);
-      AdjustScrollPosition(rrr.Start);
+      var firstRange = selectedGridRanges[0].Range;
+      var firstViewRange = DataRangeToViewRange(firstRange, strategiesViewsIndex[selectedGridRanges[0].ID]);
+      AdjustScrollPosition(firstViewRange.Start);
     }
 
     static Range DataRangeToViewRange(GridRange srcRange, int strategyStartRow)
@@ -594,7 +593,7 @@ namespace DormeMex.views
 
     void InitHeaderCellView()
     {
-      var vbase = new SourceGrid.Cells.Views.ColumnHeader
+      headerView = new SourceGrid.Cells.Views.ColumnHeader
                     {
                       Font = new Font(grid.Font, FontStyle.Regular),
                       Background = new DevAge.Drawing.VisualElements.ColumnHeader
@@ -611,7 +610,6 @@ namespace DormeMex.views
                       TextAlignment = DevAge.Drawing.ContentAlignment.MiddleCenter,
                       ImageAlignment = DevAge.Drawing.ContentAlignment.MiddleCenter,
                     };
-      headerView = vbase;
     }
 
     void SetMinColumnWidth()
@@ -669,7 +667,7 @@ namespace DormeMex.views
       {
         // Each column gets its share of the client width. The last column takes the remainder, so
         // the columns always fill the width even with rounding. Example: 0.25 of 803 gives 200.
-        var w = (int)((double)m_col_widths[ii].Pcnt * gridWidth);
+        var w = (int)(m_col_widths[ii].Pcnt * gridWidth);
         if (ii == n - 1)
         {
           // The last column absorbs whatever rounding left over.

@@ -244,7 +244,7 @@ namespace DormeMex.views
         private void DrawHeaderRow(int row)
         {
             // The header spans 10 columns, which matches the width used in Intersect.
-            ReplaceRow(row, 10);
+            ReplaceRow(row, GridView.ColumnsCount);
 
             SourceGrid.Cells.ColumnHeader header = new SourceGrid.Cells.ColumnHeader(StrategyData.Name);
             header.View = headerView;
@@ -253,7 +253,7 @@ namespace DormeMex.views
             
             grid[row, 0] = header;
             
-            grid[row, 0].ColumnSpan = 10;
+            grid[row, 0].ColumnSpan = GridView.ColumnsCount;
             (grid[row, 0]).Controller.AddController(headerController);
             
             UpdateStrategyName(row);

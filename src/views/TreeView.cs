@@ -359,9 +359,9 @@ namespace DormeMex.views
       tree.BeginUpdate();
       try
       {
-        var grid = ((GridRangeOwnedChanging) data).First;
+        var changedRange = ((GridRangeOwnedChanging) data).First;
         RefreshStrategiesViews();
-        strategiesViews[grid.ID].Draw(grid);
+        strategiesViews[changedRange.ID].Draw(changedRange);
       }
       finally
       {
