@@ -18,9 +18,9 @@ namespace DormeMex.Controls
 			UseFilters = false;
 
 			Grid.Dock = DockStyle.Fill;
-			var noXmlDataSource = Controls
+			var controlsOtherThanGrid = Controls
 				.Cast<Control>().Where(control => !ReferenceEquals(control, Grid));
-			foreach (Control control in noXmlDataSource)
+			foreach (Control control in controlsOtherThanGrid)
 				control.Visible = false;
 			Initialize(m_tm);
 

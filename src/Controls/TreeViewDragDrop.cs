@@ -21,8 +21,7 @@ namespace DormeMex.Controls
 
 		protected override void OnMouseClick(MouseEventArgs e) {
 			base.OnMouseClick(e);
-			var node = this.CreateMouseArgs(e);
-			this._view.OnNodeMouseClick(null, node);
+			this._view.OnNodeMouseClick(null, this.CreateMouseArgs(e));
 		}
 
 		/// <summary>

@@ -82,13 +82,11 @@ namespace SimplesNET.SimplesWPF
     /// </summary>
     public static ButtonsHidder CreateHidder(System.Windows.Window owner, bool bHideDialogIcon, bool bHideButtons)
     {
-      var res = new ButtonsHidder(owner)
+      return new ButtonsHidder(owner)
       {
         HideDialogIcon = bHideDialogIcon,
         HideButtons = bHideButtons,
       };
-
-      return res;
     }
     #endregion create
 

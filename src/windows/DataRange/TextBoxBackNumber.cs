@@ -17,10 +17,10 @@ namespace DormeMex.windows.DataRange {
 		/// are carried over unchanged.
 		/// </summary>
 		public override void Save()  {
-			SBackInterval a = data.BackInterval;
+			SBackInterval current = data.BackInterval;
 			int n;
 			int.TryParse(this.Text, out n); 
-			data.BackInterval = new SBackInterval(a.BT, a.From, n);
+			data.BackInterval = new SBackInterval(current.BT, current.From, n);
 		}
 	
 		public override void Load()  {
