@@ -130,7 +130,7 @@ namespace DormeMex
                     // Zero refuses the end of the session whichever button the user picks. On OK
                     // the form then closes through FormClosing, so the stop-calculation and save
                     // prompts still run. The message is never passed to base.WndProc.
-                    m.Result = new IntPtr(0);
+                    m.Result = IntPtr.Zero;
                     if (DialogResult.Cancel == dr) return;
 
                     Trace.TraceInformation("Call Close with WM_QUERYENDSESSION msg");
@@ -141,10 +141,10 @@ namespace DormeMex
 
             // WndProc can run before the constructor assigns _formState. When PreFilterMessage
             // reports the message as handled, the base handler is skipped.
-            bool retVal = false;
+            bool handled = false;
             if (null != _formState)
-                retVal = _formState.PreFilterMessage(ref m);
-            if (!retVal)
+                handled = _formState.PreFilterMessage(ref m);
+            if (!handled)
                 base.WndProc(ref m);
 
         }
@@ -391,15 +391,15 @@ namespace DormeMex
         /// </summary>
         private void AllFormsLegalizeDocks()
         {
-            var flds = GetType().GetProperties().Where(t => t.GetValue(this, null) as DockContentSpec != null).ToArray();
-            foreach (var f in flds)
+            var dockProperties = GetType().GetProperties().Where(t => t.GetValue(this, null) as DockContentSpec != null).ToArray();
+            foreach (var property in dockProperties)
             {
-                var cnt = f.GetValue(this, null) as DockContentSpec;
-                if (cnt != null &&
-                    cnt.DockHandler.DockPanel == null)
+                var content = property.GetValue(this, null) as DockContentSpec;
+                if (content != null &&
+                    content.DockHandler.DockPanel == null)
                 {
-                    cnt.DockHandler.Show(panel1, DockState.Float);
-                    cnt.DockHandler.Hide();
+                    content.DockHandler.Show(panel1, DockState.Float);
+                    content.DockHandler.Hide();
                 }
             }
         }
@@ -489,25 +489,19 @@ namespace DormeMex
 
         private void SaveBTLayout()
         {
-            PortfolioGUISettingsData data = StoreGUISettingsData();
-
-            portfolioGUISettings.GUISettings = data;
+            portfolioGUISettings.GUISettings = StoreGUISettingsData();
             portfolioGUISettings.Save();
         }
 
         private void SaveRTLayout()
         {
-            PortfolioGUISettingsData data = StoreGUISettingsData();
-
-            portfolioGUISettings.RTLaqyoutSettings = data;
+            portfolioGUISettings.RTLaqyoutSettings = StoreGUISettingsData();
             portfolioGUISettings.Save();
         }
 
         private void SaveATLayout()
         {
-            PortfolioGUISettingsData data = StoreGUISettingsData();
-
-            portfolioGUISettings.ATLaqyoutSettings = data;
+            portfolioGUISettings.ATLaqyoutSettings = StoreGUISettingsData();
             portfolioGUISettings.Save();
         }
 
@@ -736,9 +730,9 @@ namespace DormeMex
                 environment.ChangesNotifier.Subscribe(ChangesCategory.WorkspaceName, new ChangesHandler(WorkspaceNameChangeHandler));
                 // The mode is stored first so the command refresh, the menu visibility and
                 // ShowRTProgressWindow all see the new mode.
-                environment.ChangesNotifier.Subscribe(ChangesCategory.CurrentMode, (_1) =>
+                environment.ChangesNotifier.Subscribe(ChangesCategory.CurrentMode, (data) =>
                 {
-                    Mode m = (Mode)_1;
+                    Mode m = (Mode)data;
                     Environment.CurrentMode = m;
                     mainController.Commands.Refresh(Wsp.PortfolioManager);
                     UpdateMenuVisible(m);
@@ -919,8 +913,7 @@ namespace DormeMex
             // A disabled placeholder keeps the submenu from opening empty.
             if (recentMenu.Count == 0)
             {
-                var emptyItem = new ToolStripMenuItem { Enabled = false, Text = PortfolioCommon.Properties.Resources.MainForm_toolStripMenuRecentPortfolio_DropDownOpening__Empty_ };
-                recentMenu.Add(emptyItem);
+                recentMenu.Add(new ToolStripMenuItem { Enabled = false, Text = PortfolioCommon.Properties.Resources.MainForm_toolStripMenuRecentPortfolio_DropDownOpening__Empty_ });
             }
         }
 
