@@ -190,8 +190,8 @@ namespace DockPanelTheme
         protected override void OnPaint(PaintEventArgs e)
         {
             e.Graphics.Clear(Back);
-            var text = new Rectangle(4, 0, (pin.Visible ? pin.Left : Width) - 4, Height);
-            TextRenderer.DrawText(e.Graphics, DockPane.CaptionText, Font, text, TextColor,
+            var textBounds = new Rectangle(4, 0, (pin.Visible ? pin.Left : Width) - 4, Height);
+            TextRenderer.DrawText(e.Graphics, DockPane.CaptionText, Font, textBounds, TextColor,
                 TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
         }
     }

@@ -360,8 +360,7 @@ namespace PortfolioManagerAdapter
             for (int k = c.C0; k <= c.C1; k++)
               strategy.Rows[r][k] = value;
         strategy.Normalize();
-        int first = group.Min(c => c.R0);
-        pm.GridChanged(group.Key, first, group.Max(c => c.R1), strategy.Rows.Count != rows ? ChangeType.Added : ChangeType.ModifiedWide);
+        pm.GridChanged(group.Key, group.Min(c => c.R0), group.Max(c => c.R1), strategy.Rows.Count != rows ? ChangeType.Added : ChangeType.ModifiedWide);
       }
     }
 
@@ -676,8 +675,8 @@ namespace PortfolioManagerAdapter
       foreach (var group in SelectedSignals().GroupBy(p => p.StrategyID).ToList())
       {
         var strategy = pm.List[group.Key];
-        foreach (var p in group.Select(p => p.Index).Distinct().OrderByDescending(i => i))
-          strategy.SignalList.Delete(p);
+        foreach (var index in group.Select(p => p.Index).Distinct().OrderByDescending(i => i))
+          strategy.SignalList.Delete(index);
         pm.SignalsChanged(strategy, group.Min(p => p.Index));
       }
       Env.DataMediator.SelectSignals(new List<SignalPosition>());

@@ -365,23 +365,23 @@ namespace SourceGrid
       }
       else
       {
-        var left = new List<Range>();
+        var remaining = new List<Range>();
         foreach (var r in ranges)
         {
           var cut = r.Intersect(range);
           if (cut.IsEmpty())
           {
-            left.Add(r);
+            remaining.Add(r);
             continue;
           }
           // What remains above, below, left and right of the cut-out part.
-          left.Add(new Range(r.Start.Row, r.Start.Column, cut.Start.Row - 1, r.End.Column));
-          left.Add(new Range(cut.End.Row + 1, r.Start.Column, r.End.Row, r.End.Column));
-          left.Add(new Range(cut.Start.Row, r.Start.Column, cut.End.Row, cut.Start.Column - 1));
-          left.Add(new Range(cut.Start.Row, cut.End.Column + 1, cut.End.Row, r.End.Column));
+          remaining.Add(new Range(r.Start.Row, r.Start.Column, cut.Start.Row - 1, r.End.Column));
+          remaining.Add(new Range(cut.End.Row + 1, r.Start.Column, r.End.Row, r.End.Column));
+          remaining.Add(new Range(cut.Start.Row, r.Start.Column, cut.End.Row, cut.Start.Column - 1));
+          remaining.Add(new Range(cut.Start.Row, cut.End.Column + 1, cut.End.Row, r.End.Column));
         }
         ranges.Clear();
-        ranges.AddRange(left.Where(r => !r.IsEmpty()));
+        ranges.AddRange(remaining.Where(r => !r.IsEmpty()));
       }
       Changed();
     }
