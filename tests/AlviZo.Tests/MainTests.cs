@@ -172,6 +172,7 @@ namespace AlviZo.Tests
         {
             Ui.Run(() =>
             {
+                new DormeMex.Persist.PortfolioGUISettings { GUISettings3 = "" }.Save();
                 var form = Ui.NewMainForm();
                 form.TreeWindow.DockState = DockState.DockRight;
                 Ui.Do(form, UICommandID.AddStrategy);
